@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class scrRoomEnterTrigger : MonoBehaviour
+{
+    public scrRoomSpawning scrController;
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (scrController)
+            scrController.spawnNextRoom();
+    }
+}
