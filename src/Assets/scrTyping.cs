@@ -15,7 +15,7 @@ public class scrTyping : MonoBehaviour
     public List<AudioSource> Speech = new List<AudioSource>();
     void Awake()
     {
-        display = GetComponent<UnityEngine.UI.Text>();
+        display = GetComponent<Text>();
         paragraph = display.text;          
         display.text = "";
         StartCoroutine("TypeWrite");
