@@ -10,9 +10,9 @@ public class scrDialogueControl : MonoBehaviour
 
     private void Start()
     {
-        HandGoodbye = transform.Find("Canvas").gameObject.transform.Find("TxtHandGoodbye").gameObject;
-        HandQuestion = transform.Find("Canvas").gameObject.transform.Find("TxtHandQuestion").gameObject;
-        Intro = transform.Find("Canvas").gameObject.transform.Find("TxtIntro").gameObject;
+        HandGoodbye = transform.Find("Canvas").Find("TxtHandGoodbye").gameObject;
+        HandQuestion = transform.Find("Canvas").Find("TxtHandQuestion").gameObject;
+        Intro = transform.Find("Canvas").Find("TxtIntro").gameObject;
         HandGoodbye.SetActive(false);
         HandQuestion.SetActive(false);
         Intro.SetActive(true);

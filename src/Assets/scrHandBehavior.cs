@@ -18,7 +18,7 @@ public class scrHandBehavior : MonoBehaviour
             scrControls = player.GetComponent<scrPlayerMovement>();
 
             //Now get the dialouge box
-            dialougeBox = player.transform.Find("RoomControl").gameObject.transform.Find("Canvas").gameObject.transform.Find("TxtHandQuestion").gameObject;
+            dialougeBox = player.transform.Find("RoomControl").Find("Canvas").Find("TxtHandQuestion").gameObject;
         }
     }
 
